@@ -76,7 +76,7 @@ namespace mimelia
                 // The first decode only has to be good enough to find the meta charset, which is
                 // ASCII in most encodings.
                 html = Encoding.GetEncoding(encoding).GetString(bt);
-                string pageEcode = CommonTools.CommonClass.getHtmlEncodeName(html);
+                string pageEcode = getHtmlEncodeName(html);
                 // A charset declared by the page takes precedence over the one the caller gave,
                 // and the same bytes are decoded again.
                 if (!string.IsNullOrEmpty(pageEcode)) html = Encoding.GetEncoding(pageEcode).GetString(bt);
