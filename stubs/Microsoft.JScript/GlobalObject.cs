@@ -19,18 +19,12 @@ namespace Microsoft.JScript
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < str.Length; i++)
             {
-                int code = str[i] == '%' && i + 1 < str.Length && str[i + 1] == 'u' ? Hex(str, i + 2, 4) : -1;
+                bool wide = i + 1 < str.Length && str[i + 1] == 'u';
+                int code = str[i] == '%' ? Hex(str, wide ? i + 2 : i + 1, wide ? 4 : 2) : -1;
                 if (code >= 0)
                 {
                     sb.Append((char)code);
-                    i += 5;
-                    continue;
-                }
-                code = str[i] == '%' ? Hex(str, i + 1, 2) : -1;
-                if (code >= 0)
-                {
-                    sb.Append((char)code);
-                    i += 2;
+                    i += wide ? 5 : 2;
                     continue;
                 }
                 sb.Append(str[i]);
@@ -67,8 +61,11 @@ namespace Microsoft.JScript
                     i += 2;
                     continue;
                 }
-                sb.Append(Encoding.UTF8.GetString(bytes.ToArray()));
-                bytes.Clear();
+                if (bytes.Count > 0)
+                {
+                    sb.Append(Encoding.UTF8.GetString(bytes.ToArray()));
+                    bytes.Clear();
+                }
                 sb.Append(str[i]);
             }
             return sb.Append(Encoding.UTF8.GetString(bytes.ToArray())).ToString();
