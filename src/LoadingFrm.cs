@@ -30,8 +30,8 @@ namespace mimelia {
         private void LoadingFrm_VisibleChanged(object sender, System.EventArgs e) {
             // Puts the window flush with the bottom-right corner of the working area, so it stays
             // clear of the taskbar.
-            this.Top = (System.Windows.Forms.Screen.GetWorkingArea(this).Height - this.Height);
-            this.Left = (System.Windows.Forms.Screen.GetWorkingArea(this).Width - this.Width);
+            this.Top = (System.Windows.Forms.Screen.GetWorkingArea(this).Bottom - this.Height);
+            this.Left = (System.Windows.Forms.Screen.GetWorkingArea(this).Right - this.Width);
         }
 
         /// <summary>

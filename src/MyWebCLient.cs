@@ -47,7 +47,7 @@ namespace mimelia
             hwRequest.Headers.Add("Accept-Encoding", "gzip");
             hwRequest.Headers.Add("Accept-Language", "zh-cn,zh;q=0.5");
             hwRequest.Headers.Add("Accept-Charset", "GB2312,utf-8;q=0.7,*;q=0.7");
-            HttpWebResponse hwResponse = (HttpWebResponse)hwRequest.GetResponse();
+            using HttpWebResponse hwResponse = (HttpWebResponse)hwRequest.GetResponse();
 
             if (hwResponse.StatusCode == HttpStatusCode.OK)
             {

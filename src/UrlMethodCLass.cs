@@ -23,11 +23,11 @@ namespace mimelia {
         /// </summary>
         public static string getAbsWebUrl(string url, string hostName) {
             string lowerUrl = url.ToLower();
-            if ((url.IndexOf("http://") == -1)) {
+            if ((lowerUrl.IndexOf("http://") == -1)) {
                 return ("http://" 
                             + (hostName + ("/" + url)).Replace("//", "/"));
             }
-            return lowerUrl;
+            return url;
         }
         
         /// <summary>
@@ -233,7 +233,7 @@ namespace mimelia {
             Type thisType = typeof(UrlMethodCLass);
             Type commonType = typeof(Microsoft.JScript.GlobalObject);
             string retVal = "";
-            MethodInfo mf = thisType.GetMethod(mname);
+            MethodInfo mf = thisType.GetMethods().Where(m => m.Name == mname).OrderBy(m => m.GetParameters().Length != mparams.Length).FirstOrDefault();
             if ((mf == null)) {
                 mf = commonType.GetMethod(mname);
             }

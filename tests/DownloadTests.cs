@@ -22,6 +22,10 @@ namespace mimelia.Tests
                 Assert.Contains("简体中文页面", UrlMethodCLass.downLoadHtml("movies/page.htm", site.Host));
                 Assert.Contains("简体中文页面", UrlMethodCLass.downLoadHtml1("/movies/page.htm", "", site.Host));
                 Assert.Contains("简体中文页面", UrlMethodCLass.downLoadHtml2("movies/page.htm", "gbk", 5, site.Host));
+
+                site.Add("127.0.0.1/Movies/Page.htm", GbkPage, "gbk");
+                Assert.Contains("简体中文页面", UrlMethodCLass.downLoadHtml("http://" + site.Host + "/Movies/Page.htm", ""));
+                Assert.Contains("简体中文页面", UrlMethodCLass.downLoadHtml("HTTP://" + site.Host + "/Movies/Page.htm", ""));
             }
         }
 
@@ -38,10 +42,18 @@ namespace mimelia.Tests
                 {
                     Assert.Equal("", UrlMethodCLass.downLoadHtml("missing.htm", site.Host));
                     closedHost = site.Host;
+
+                    // A failed response must give its connection back, or the third request waits for one (two per host).
+                    site.Add("127.0.0.1/bad.htm", "<meta http-equiv=\"Content-Type\" content=\"text/html; charset=no-such-charset\" />", "utf-8");
+                    site.Add("127.0.0.1/page.htm", GbkPage, "gbk");
+                    Assert.Equal("", UrlMethodCLass.downLoadHtml2("bad.htm", "", 2, site.Host));
+                    Assert.Equal("", UrlMethodCLass.downLoadHtml2("bad.htm", "", 2, site.Host));
+                    Assert.Contains("简体中文页面", UrlMethodCLass.downLoadHtml2("page.htm", "", 2, site.Host));
                 }
                 Assert.Equal("", UrlMethodCLass.downLoadHtml2("page.htm", "", 5, closedHost));
 
-                Assert.Equal(new[] { "http://" + closedHost + "/missing.htm", "http://" + closedHost + "/page.htm" }, failed);
+                string bad = "http://" + closedHost + "/bad.htm";
+                Assert.Equal(new[] { "http://" + closedHost + "/missing.htm", bad, bad, "http://" + closedHost + "/page.htm" }, failed);
             }
             finally
             {

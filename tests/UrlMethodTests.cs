@@ -78,6 +78,8 @@ namespace mimelia.Tests
             Assert.Equal("甲a;%u4E59%41;", UrlMethodCLass.excuteRegExpAll(page, "<b>(?<urlData>.*?)</b>", "base64Decode2;;trimStr"));
             Assert.Equal(encoded + ";乙A;", UrlMethodCLass.excuteRegExpAll(page, "<b>(?<urlData>.*?)</b>", "unescape"));
             Assert.Equal(";;", UrlMethodCLass.excuteRegExpAll(page, "<b>(?<urlData>.*?)</b>", "noSuchMacro"));
+            Assert.Equal("gvod://g.com/" + Hash + "/34/a.rmvb;", UrlMethodCLass.excuteRegExpAll("<b>gvod%3A//g.com/" + Hash + "/34/a.rmvb</b>",
+                "<b>(?<urlData>.*?)</b>", "getGvodMaxUrl"));
             Assert.Equal("a-b-c", UrlMethodCLass.repaceStr("a1b22c", "\\d+", "-"));
         }
 
