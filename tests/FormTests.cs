@@ -21,8 +21,8 @@ namespace mimelia.Tests
                 Rectangle area = Screen.GetWorkingArea(frm);
                 Assert.True(frm.Visible);
                 Assert.Equal("第一行第二行", frm.label1.Text);
-                Assert.Equal(area.Height - frm.Height, frm.Top);
-                Assert.Equal(area.Width - frm.Width, frm.Left);
+                Assert.Equal(area.Bottom - frm.Height, frm.Top);
+                Assert.Equal(area.Right - frm.Width, frm.Left);
 
                 while (frm.Visible && clock.ElapsedMilliseconds < 8000) Pump(50);
                 Assert.False(frm.Visible);
