@@ -30,8 +30,7 @@ namespace mimelia
             // bare meta charset yields an empty group.
             string reg = @"<meta http-equiv=([""']?)Content-Type\1\s*content=([""']?)text/html;\s*charset=(?<charset>.*?)\2\s*/?>";
             Regex re = new Regex(reg, RegexOptions.IgnoreCase | RegexOptions.Multiline);
-            string _charset = re.Match(code).Groups["charset"].Value;
-            return _charset;
+            return re.Match(code).Groups["charset"].Value;
         }
         public string DownloadData(string url, string encoding,int timeout)
         {
@@ -55,10 +54,10 @@ namespace mimelia
                 string html = "";
                 MemoryStream mss = new MemoryStream();
                 byte[] bt = new byte[2048];
-                int readLenngth = 0;
-                while ((readLenngth = htmlStream.Read(bt, 0, bt.Length)) != 0)
+                int readLength = 0;
+                while ((readLength = htmlStream.Read(bt, 0, bt.Length)) != 0)
                 {
-                    mss.Write(bt, 0, readLenngth);
+                    mss.Write(bt, 0, readLength);
                 }
                 // Holds the raw body in case decompression is skipped.
                 bt = mss.ToArray();
@@ -76,10 +75,10 @@ namespace mimelia
                 // The first decode only has to be good enough to find the meta charset, which is
                 // ASCII in most encodings.
                 html = Encoding.GetEncoding(encoding).GetString(bt);
-                string pageEcode = getHtmlEncodeName(html);
+                string pageEncode = getHtmlEncodeName(html);
                 // A charset declared by the page takes precedence over the one the caller gave,
                 // and the same bytes are decoded again.
-                if (!string.IsNullOrEmpty(pageEcode)) html = Encoding.GetEncoding(pageEcode).GetString(bt);
+                if (!string.IsNullOrEmpty(pageEncode)) html = Encoding.GetEncoding(pageEncode).GetString(bt);
                 mss.Dispose();
                 htmlStream.Close();
                 hwResponse.Close();
