@@ -231,11 +231,11 @@ namespace mimelia {
         /// </summary>
         public static string executeMethod(string mname, object[] mparams) {
             Type thisType = typeof(UrlMethodCLass);
-            Type commonType = typeof(Microsoft.JScript.GlobalObject);
+            Type globalObjectType = typeof(Microsoft.JScript.GlobalObject);
             string retVal = "";
             MethodInfo mf = thisType.GetMethods().Where(m => m.Name == mname).OrderBy(m => m.GetParameters().Length != mparams.Length).FirstOrDefault();
             if ((mf == null)) {
-                mf = commonType.GetMethod(mname);
+                mf = globalObjectType.GetMethod(mname);
             }
             if ((mf != null)) {
                 // A method returning null makes ToString throw here.
@@ -439,8 +439,8 @@ namespace mimelia {
             Regex regexp = new Regex("<li><a href=\"../index/vod.htm\\?(qvod%3A%2F%2F.*?)\\?\\d+\" target=\"_blank\">" +
                         ".*?</li>", (RegexOptions.IgnoreCase 
                             | RegexOptions.Singleline));
-            MatchCollection matchs = regexp.Matches(code);
-            foreach (Match match in matchs) {
+            MatchCollection matches = regexp.Matches(code);
+            foreach (Match match in matches) {
                 string url = match.Groups[1].Value;
                 if ((string.IsNullOrEmpty(url) == false)) {
                     url = Microsoft.JScript.GlobalObject.decodeURIComponent(url);
@@ -460,10 +460,10 @@ namespace mimelia {
             Regex regexp = new Regex("<a href=\"Play.htm\\?ID=(\\d+)&MovieID=[0-9]+&ListID=[0-9]+\" target=\"_play\">.*?</" +
                         "a>", (RegexOptions.IgnoreCase 
                             | RegexOptions.Singleline));
-            MatchCollection matchs = regexp.Matches(code);
+            MatchCollection matches = regexp.Matches(code);
             // One page is downloaded for each matched ID, so the run time grows with the number of
             // links.
-            foreach (Match match in matchs) {
+            foreach (Match match in matches) {
                 string id = match.Groups[1].Value;
                 string htmlcode = DownloaderClass.DownObj.DownLoadHtml(("http://www.2kk.cc/iframeplay_new.htm?id=" 
                                     + id), "utf-8");
